@@ -1,0 +1,66 @@
+using Quizely.Models;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Quizely.Controllers
+{
+	public class AdminController : Controller
+	{
+		private DatabaseEntitie db = new DatabaseEntitie();
+
+		public ActionResult Index()
+		{
+			return View();
+		}
+
+		public ActionResult AdminPanel()
+		{
+			return View();
+		}
+
+		public ActionResult Delete()
+		{
+			return View(db.Games.ToList());
+		}
+
+		public ActionResult DeleteConfirm(string id)
+		{
+			var game = db.Games.Find(id);
+			db.Games.Remove(game);
+			db.SaveChanges();
+
+			return RedirectToAction("Delete", "Admin");
+		}
+
+		public ActionResult AddGame()
+		{
+			return View();
+		}
+
+		public ActionResult AddQuiz(Game iq)
+		{
+			for (int i = 0; i < Request.Files.Count; i++)
+			{
+				HttpPostedFileBase file = Request.Files[i];
+				string fileName = Path.GetFileName(file.FileName);
+
+				// save image
+				file.SaveAs(Server.MapPath("/images/" + fileName));
+
+				// Save Path for image
+				iq.image = iq.image + fileName;
+			}
+
+			// save Category
+
+			iq.Category = Request["catagory"];
+
+			db.Games.Add(iq);
+			db.SaveChanges();
+
+			return RedirectToAction("Added", "Admin");
+		}
+	}
+}
