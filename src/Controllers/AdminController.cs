@@ -25,13 +25,18 @@ namespace Quizely.Controllers
 			return View(db.Games.ToList());
 		}
 
-		public ActionResult DeleteConfirm(string id)
+		public ActionResult DeleteConfirm(int id)
 		{
 			var game = db.Games.Find(id);
 			db.Games.Remove(game);
 			db.SaveChanges();
 
 			return RedirectToAction("Delete", "Admin");
+		}
+
+		public ActionResult Added()
+		{
+			return View();
 		}
 
 		public ActionResult AddGame()

@@ -174,7 +174,7 @@ namespace Quizely.Controllers
 			}
 
 			u1.Password = user.Password;
-			db.Entry(u1).State = System.Data.EntityState.Modified;
+			db.Entry(u1).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
 			db.SaveChanges();
 
 			return RedirectToAction("login", "Home");

@@ -11,6 +11,7 @@ namespace Quizely.Models
 		[Required]
 		public string LastName { get; set; }
 
+		[Key]
 		[Required(ErrorMessage = "The User Name isrequired")]
 		public string UserName { get; set; }
 

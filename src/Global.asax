@@ -1,0 +1,1 @@
+<%@ Application Inherits="Quizely.MvcApplication" Language="C#" %>
