@@ -1,4 +1,5 @@
 using Quizely.Models;
+using System;
 using System.IO;
 using System.Linq;
 using System.Web;
@@ -9,6 +10,14 @@ namespace Quizely.Controllers
 	public class AdminController : Controller
 	{
 		private DatabaseEntitie db = new DatabaseEntitie();
+
+		protected override void OnActionExecuting(ActionExecutingContext filterContext)
+		{
+			if (Session["Admin"] == null)
+			{
+				filterContext.Result = RedirectToAction("login", "Home");
+			}
+		}
 
 		public ActionResult Index()
 		{
@@ -28,6 +37,12 @@ namespace Quizely.Controllers
 		public ActionResult DeleteConfirm(int id)
 		{
 			var game = db.Games.Find(id);
+
+			if (game == null)
+			{
+				return HttpNotFound();
+			}
+
 			db.Games.Remove(game);
 			db.SaveChanges();
 
@@ -49,7 +64,12 @@ namespace Quizely.Controllers
 			for (int i = 0; i < Request.Files.Count; i++)
 			{
 				HttpPostedFileBase file = Request.Files[i];
-				string fileName = Path.GetFileName(file.FileName);
+				string fileName = Guid.NewGuid() + Path.GetExtension(file.FileName).ToLower();
+
+				if (!new[] { ".png", ".jpg", ".jpeg", ".gif" }.Contains(Path.GetExtension(fileName)))
+				{
+					return View("AddGame");
+				}
 
 				// save image
 				file.SaveAs(Server.MapPath("/images/" + fileName));

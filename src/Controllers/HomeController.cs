@@ -1,5 +1,6 @@
 using Quizely.Models;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Web;
@@ -74,12 +75,23 @@ namespace Quizely.Controllers
 		{
 			u1 = db.Users.Find(u.UserName);
 
+			if (u1 != null)
+			{
+				ModelState.AddModelError("UserName", "This user name is taken");
+			}
+
 			if (ModelState.IsValid)
 			{
 				for (int i = 0; i < Request.Files.Count; i++)
 				{
 					HttpPostedFileBase file = Request.Files[i];
-					string fileName = Path.GetFileName(file.FileName);
+					string fileName = Guid.NewGuid() + Path.GetExtension(file.FileName).ToLower();
+
+					if (!new[] { ".png", ".jpg", ".jpeg", ".gif" }.Contains(Path.GetExtension(fileName)))
+					{
+						ModelState.AddModelError("", "The picture must be a png, jpg or gif file");
+						return View(u);
+					}
 
 					// save image
 					file.SaveAs(Server.MapPath("~/UserFiles/" + fileName));
@@ -126,9 +138,9 @@ namespace Quizely.Controllers
 
 			user.SQues = Request["secretquestion"];
 
-			if (user.SQues.ToString().Equals(u1.SQues.ToString()) && user.SAns.ToString().Equals(u1.SAns.ToString()))
+			if (user.SQues == u1.SQues && user.SAns == u1.SAns)
 			{
-				ViewBag.Id = user.UserName;
+				Session["UserID"] = user.UserName;
 				return RedirectToAction("ResetPass", "Home");
 			}
 			return RedirectToAction("RCheck", "Home");
@@ -152,9 +164,10 @@ namespace Quizely.Controllers
 				return RedirectToAction("WelcomeUser", "Home");
 			}
 
-			if (user.Password == "ADMIN_PASSWORD_PLACEHOLDER")
+			if (user.Password == ConfigurationManager.AppSettings["AdminPassword"])
 			{
 				User_data.Session_Start(User_data);
+				Session["Admin"] = true;
 				return RedirectToAction("AdminPanel", "Admin");
 			}
 
@@ -164,13 +177,18 @@ namespace Quizely.Controllers
 		[HttpPost]
 		public ActionResult ChangePass(User user)
 		{
-			string id = Request["UserID"];
+			string id = (string)Session["UserID"];
 
-			u1 = db.Users.Find(user.UserName);
+			u1 = db.Users.Find(id);
 
 			if (u1 == null)
 			{
 				return RedirectToAction("RCheck", "Home");
+			}
+
+			if (!ModelState.IsValidField("Password"))
+			{
+				return View("ResetPass");
 			}
 
 			u1.Password = user.Password;

@@ -52,6 +52,7 @@ namespace Quizely.Models
 			HttpContext.Current.Session["Email Address"] = null;
 			HttpContext.Current.Session["Password"] = null;
 			HttpContext.Current.Session["ImagePath"] = null;
+			HttpContext.Current.Session["Admin"] = null;
 		}
 	}
 }
