@@ -59,7 +59,7 @@ namespace Quizely.Controllers
 			return View();
 		}
 
-		public ActionResult AddQuiz(Game iq)
+		public ActionResult AddQuiz(Game game)
 		{
 			for (int i = 0; i < Request.Files.Count; i++)
 			{
@@ -75,14 +75,14 @@ namespace Quizely.Controllers
 				file.SaveAs(Server.MapPath("/images/" + fileName));
 
 				// Save Path for image
-				iq.image = iq.image + fileName;
+				game.image = game.image + fileName;
 			}
 
 			// save Category
 
-			iq.Category = Request["catagory"];
+			game.Category = Request["catagory"];
 
-			db.Games.Add(iq);
+			db.Games.Add(game);
 			db.SaveChanges();
 
 			return RedirectToAction("Added", "Admin");
