@@ -227,9 +227,7 @@ namespace Quizely.Controllers
 
 		public ActionResult GameResult()
 		{
-			Random r = new Random();
-			int result = r.Next(10, 99);
-			ViewBag.Res = result;
+			ViewBag.Res = new Random().Next(10, 99);
 			return View();
 		}
 
